@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+namespace GoogleMobileAds.Common
+{
+    internal interface ICustomNativeTemplateClient
+    {
+        string GetTemplateId();
+
+        /// <summary>
+        /// Image assets come back as raw bytes and text assets as strings, both looked up by asset
+        /// name.
+        /// </summary>
+        byte[] GetImageByteArray(string key);
+
+        List<string> GetAvailableAssetNames();
+
+        string GetText(string key);
+
+        void PerformClick(string assetName);
+
+        void RecordImpression();
+    }
+}

@@ -1,0 +1,143 @@
+using UnityEngine;
+
+
+public abstract class AIStateBase
+{
+    protected NpcActorController controller;
+
+    public AIStateBase(NpcActorController controller)
+    {
+        this.controller = controller;
+    }
+
+    public virtual void Update(float dt)
+    {
+    }
+
+    public float GetTargetDistance(Actor target)
+    {
+        float a1 = controller.GetActor().Radius;
+        float b1 = target.Radius;
+
+        float dist1 = Mathf.Sqrt(GameUtils.DistSqVector2(controller.transform.localPosition, target.transform.localPosition));
+
+        // Gap between edges, negative when overlapping. Centres 10 apart with radii 3 and 2 give
+        // 5.
+        return dist1 - a1 - b1;
+    }
+}
+
+public abstract class NpcStragegyBase
+{
+    protected NpcActorController controller;
+
+    //使用策略的时候，子类的定制，是通过这个Think函数。
+    abstract public void Think();
+    
+    public NpcStragegyBase(NpcActorController controller)
+    {
+        this.controller = controller;
+    }
+
+    /// <summary>
+    /// call by subclass
+    /// </summary>
+    /// <returns>The nearest large actor.</returns>
+    /// <param name="range">Range.</param>
+    protected Actor GetNearestLargeActor(float range)
+    {        
+        Actor act = controller.GetActor();
+        float a1 = act.Radius;
+
+        Vector2 fp = GameUtils.ConvertToV2(act.transform.localPosition);
+
+        var actors = ActorManager.Instance.GetActors();
+        // Starting at range means only edge gaps strictly below range count; if none qualify, null
+        // is returned.
+        float min_dist = range;
+        Actor rs = null;
+
+		Actor player = PlayerController.Instance.GetActor();
+
+
+        for (var node = actors.First; node != null; node = node.Next)
+        {
+            if (node.Value == act)
+            {
+                continue;
+            }
+
+            var obj_act = node.Value;
+
+            // Strict comparison means actors of equal radius are neither large nor small.
+            if (obj_act.Radius > a1)
+            {
+                    Vector2 q = GameUtils.ConvertToV2(obj_act.transform.localPosition);
+                    var dist = Vector2.Distance(q, fp); 
+                    dist -= obj_act.Radius + a1; //这里是表面距离
+
+					if(player == obj_act)
+					{
+						// The player counts as 2 units nearer, so it beats another actor up to 2
+						// units closer and can be picked at a gap up to range + 2.
+						dist -= 2f;
+					}
+                    
+                    if (dist < min_dist)
+                    {
+                        min_dist = dist;
+                        rs = obj_act;
+					}   
+            }
+        }
+        return rs;
+    }
+
+    protected Actor GetNearestSmallActor(float range)
+    {
+        Actor act = controller.GetActor();
+        float a1 = act.Radius;
+
+        Vector2 fp = GameUtils.ConvertToV2(act.transform.localPosition);
+
+        var actors = ActorManager.Instance.GetActors();
+        float min_dist = range;
+        Actor rs = null;
+
+		Actor player = PlayerController.Instance.GetActor();
+
+        for (var node = actors.First; node != null; node = node.Next)
+        {
+            if (node.Value == act)
+            {
+                continue;
+            }
+
+            var obj_act = node.Value;
+
+            if (obj_act.Radius < a1)
+            {
+                    Vector2 q = GameUtils.ConvertToV2(obj_act.transform.localPosition);
+                    var dist = Vector2.Distance(q, fp);
+                    dist -= obj_act.Radius + a1; //这里是表面距离
+
+					if(player == obj_act)
+					{
+						// Same player bias as in the large search.
+						dist -= 2f;
+					}
+
+                    if (dist < min_dist)
+                    {
+                        min_dist = dist;
+                        rs = obj_act;
+					}   
+            }
+        }
+        return rs;
+    }
+
+    public virtual void OnCollide(Actor act)
+    {
+    }
+}
