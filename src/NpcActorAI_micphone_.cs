@@ -141,3 +141,106 @@ public abstract class NpcStragegyBase
     {
     }
 }
+
+/// <summary>
+/// Now and then turns to a random heading. The other strategies fall back on it.
+/// </summary>
+public class NpcStragegyWander : NpcStragegyBase
+{
+    // How far, edge to edge, an NPC looks for actors to flee or seek.
+    protected const float SightRange = 5f;
+
+    private float m_nextTurnTime = 0f;
+
+    public NpcStragegyWander(NpcActorController controller) : base(controller)
+    {
+    }
+
+    public override void Think()
+    {
+        if (Time.time < m_nextTurnTime)
+        {
+            return;
+        }
+        m_nextTurnTime = Time.time + Random.Range(1f, 3f);
+        float angle = Random.Range(0f, Mathf.PI * 2f);
+        controller.GetActor().TargetDir = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
+    }
+
+    /// <summary>
+    /// Toward the other actor with sign 1, away from it with sign -1.
+    /// </summary>
+    protected void SteerRelativeTo(Actor other, float sign)
+    {
+        Vector3 delta = other.transform.localPosition - controller.transform.localPosition;
+        controller.GetActor().TargetDir = new Vector2(delta.x, delta.y) * sign;
+    }
+}
+
+public class NpcStragegyFlee : NpcStragegyWander
+{
+    public NpcStragegyFlee(NpcActorController controller) : base(controller)
+    {
+    }
+
+    public override void Think()
+    {
+        Actor large = GetNearestLargeActor(SightRange);
+        if (large != null)
+        {
+            SteerRelativeTo(large, -1f);
+        }
+        else
+        {
+            base.Think();
+        }
+    }
+}
+
+public class NpcStragegySeek : NpcStragegyWander
+{
+    public NpcStragegySeek(NpcActorController controller) : base(controller)
+    {
+    }
+
+    public override void Think()
+    {
+        Actor small = GetNearestSmallActor(SightRange);
+        if (small != null)
+        {
+            SteerRelativeTo(small, 1f);
+        }
+        else
+        {
+            base.Think();
+        }
+    }
+}
+
+/// <summary>
+/// Flees a larger actor in range first, else seeks a smaller one, else wanders.
+/// </summary>
+public class NpcStragegySeekFlee : NpcStragegyWander
+{
+    public NpcStragegySeekFlee(NpcActorController controller) : base(controller)
+    {
+    }
+
+    public override void Think()
+    {
+        Actor large = GetNearestLargeActor(SightRange);
+        Actor small = large == null ? GetNearestSmallActor(SightRange) : null;
+        if (large != null)
+        {
+            SteerRelativeTo(large, -1f);
+        }
+        else if (small != null)
+        {
+            SteerRelativeTo(small, 1f);
+        }
+        else
+        {
+            base.Think();
+        }
+    }
+}
