@@ -220,7 +220,7 @@ public class NpcStragegySeek : NpcStragegyWander
 /// <summary>
 /// Flees a larger actor in range first, else seeks a smaller one, else wanders.
 /// </summary>
-public class NpcStragegySeekFlee : NpcStragegyWander
+public class NpcStragegySeekFlee : NpcStragegySeek
 {
     public NpcStragegySeekFlee(NpcActorController controller) : base(controller)
     {
@@ -229,14 +229,9 @@ public class NpcStragegySeekFlee : NpcStragegyWander
     public override void Think()
     {
         Actor large = GetNearestLargeActor(SightRange);
-        Actor small = large == null ? GetNearestSmallActor(SightRange) : null;
         if (large != null)
         {
             SteerRelativeTo(large, -1f);
-        }
-        else if (small != null)
-        {
-            SteerRelativeTo(small, 1f);
         }
         else
         {

@@ -237,19 +237,14 @@ namespace UnityEngine
         // overlaps now and did not on the step before, gets OnTriggerEnter2D on both objects.
         static void CheckTriggers()
         {
-            var circles = new List<CircleCollider2D>();
-            var centres = new List<Vector3>();
-            var radii = new List<float>();
-            var bodies = new List<bool>();
+            var circles = new List<(CircleCollider2D circle, Vector3 centre, float radius, bool body)>();
             foreach (GameObject go in objects)
             {
                 CircleCollider2D circle = go.GetComponent<CircleCollider2D>();
                 if (circle == null || !go.activeInHierarchy) continue;
                 Vector3 scale = go.transform.lossyScale;
-                circles.Add(circle);
-                centres.Add(go.transform.position);
-                radii.Add(circle.radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y)));
-                bodies.Add(go.GetComponent<Rigidbody2D>() != null);
+                circles.Add((circle, go.transform.position, circle.radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y)),
+                    go.GetComponent<Rigidbody2D>() != null));
             }
             var touching = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
@@ -257,11 +252,12 @@ namespace UnityEngine
             {
                 for (int j = i + 1; j < circles.Count; j++)
                 {
-                    if (!bodies[i] && !bodies[j]) continue;
-                    float dx = centres[i].x - centres[j].x, dy = centres[i].y - centres[j].y, r = radii[i] + radii[j];
-                    if (dx * dx + dy * dy >= r * r) continue;
-                    touching.Add((circles[i], circles[j]));
-                    if (!s_touching.Contains((circles[i], circles[j]))) entered.Add((circles[i], circles[j]));
+                    var a = circles[i];
+                    var b = circles[j];
+                    float dx = a.centre.x - b.centre.x, dy = a.centre.y - b.centre.y, r = a.radius + b.radius;
+                    if ((!a.body && !b.body) || dx * dx + dy * dy >= r * r) continue;
+                    touching.Add((a.circle, b.circle));
+                    if (!s_touching.Contains((a.circle, b.circle))) entered.Add((a.circle, b.circle));
                 }
             }
             s_touching = touching;
