@@ -184,7 +184,7 @@ namespace UnityEngine
                     | (engineType ? BindingFlags.NonPublic : 0);
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
-                    if (field.IsNotSerialized) continue;
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     object value = field.GetValue(from);
                     Object target;
                     if (value is Object && map.TryGetValue((Object)value, out target)) value = target;
