@@ -168,12 +168,17 @@ public class NpcStragegyWander : NpcStragegyBase
     }
 
     /// <summary>
-    /// Toward the other actor with sign 1, away from it with sign -1.
+    /// Toward the other actor with sign 1, away from it with sign -1; false when there is none.
     /// </summary>
-    protected void SteerRelativeTo(Actor other, float sign)
+    protected bool SteerRelativeTo(Actor other, float sign)
     {
+        if (other == null)
+        {
+            return false;
+        }
         Vector3 delta = other.transform.localPosition - controller.transform.localPosition;
         controller.GetActor().TargetDir = new Vector2(delta.x, delta.y) * sign;
+        return true;
     }
 }
 
@@ -185,12 +190,7 @@ public class NpcStragegyFlee : NpcStragegyWander
 
     public override void Think()
     {
-        Actor large = GetNearestLargeActor(SightRange);
-        if (large != null)
-        {
-            SteerRelativeTo(large, -1f);
-        }
-        else
+        if (!SteerRelativeTo(GetNearestLargeActor(SightRange), -1f))
         {
             base.Think();
         }
@@ -205,12 +205,7 @@ public class NpcStragegySeek : NpcStragegyWander
 
     public override void Think()
     {
-        Actor small = GetNearestSmallActor(SightRange);
-        if (small != null)
-        {
-            SteerRelativeTo(small, 1f);
-        }
-        else
+        if (!SteerRelativeTo(GetNearestSmallActor(SightRange), 1f))
         {
             base.Think();
         }
@@ -220,7 +215,7 @@ public class NpcStragegySeek : NpcStragegyWander
 /// <summary>
 /// Flees a larger actor in range first, else seeks a smaller one, else wanders.
 /// </summary>
-public class NpcStragegySeekFlee : NpcStragegySeek
+public class NpcStragegySeekFlee : NpcStragegyWander
 {
     public NpcStragegySeekFlee(NpcActorController controller) : base(controller)
     {
@@ -228,12 +223,8 @@ public class NpcStragegySeekFlee : NpcStragegySeek
 
     public override void Think()
     {
-        Actor large = GetNearestLargeActor(SightRange);
-        if (large != null)
-        {
-            SteerRelativeTo(large, -1f);
-        }
-        else
+        if (!SteerRelativeTo(GetNearestLargeActor(SightRange), -1f)
+            && !SteerRelativeTo(GetNearestSmallActor(SightRange), 1f))
         {
             base.Think();
         }
