@@ -56,7 +56,6 @@ namespace UnityEngine
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-
     }
 
     public struct Vector3
@@ -92,7 +91,6 @@ namespace UnityEngine
 
         internal N.Vector3 ToNumerics() { return new N.Vector3(x, y, z); }
         internal static Vector3 FromNumerics(N.Vector3 v) { return new Vector3(v.X, v.Y, v.Z); }
-
     }
 
     public struct Vector4
