@@ -194,9 +194,9 @@ public class Actor : MonoBehaviour
 
             float deltaChange = deltaDir.magnitude;
 
-            // Turning is capped per frame; a full reversal (delta magnitude 2) with MaxDirChange 1
-            // takes about two seconds.
-            float maxChange = Time.smoothDeltaTime * MaxDirChange;
+            // Turning is capped per physics step; a full reversal (delta magnitude 2) with
+            // MaxDirChange 1 takes about two seconds.
+            float maxChange = Time.fixedDeltaTime * MaxDirChange;
             if (deltaChange > maxChange)
             {
                 deltaDir *= maxChange / deltaChange;
@@ -267,7 +267,7 @@ public class Actor : MonoBehaviour
 
     void OnHurt(Actor other)
     {
-        float newArea = this.Radius * this.Radius - other.Radius * other.Radius / 4f;
+        float newArea = this.Radius * this.Radius - this.Radius * this.Radius / 4f;
         // Area below 1 (radius below 1) means death, so creatures under radius 1 die from any
         // bite.
         if (newArea < 1)

@@ -68,6 +68,7 @@ public class DirectionController : MonoBehaviour
     {
 		if(Singleton<GameRuntime>.Instance.state == GameRuntime.State.PLAYING)
 		{
+			MoveObj.SetActive(true);
 			UpdateMove();
 			UpdateShoot();
 		}

@@ -13,12 +13,12 @@ public class FoodView : MonoBehaviour {
     
     private void CreateMesh()
     {
+        MeshFilter mf = GetComponent<MeshFilter>();
         if(mesh != null)
         {
-            gameObject.AddComponent<MeshFilter>().mesh = mesh;
+            (mf != null ? mf : gameObject.AddComponent<MeshFilter>()).mesh = mesh;
             return;
         }
-        MeshFilter mf = GetComponent<MeshFilter>();
         // An existing mesh filter supplies the shared mesh instead of a generated disc.
         if(mf != null)
         {

@@ -165,6 +165,14 @@ public class GameTests
         float[] rgb = { color.r, color.g, color.b };
         Assert.Equal(1f, rgb.Max(), 0.001f);
         Assert.Equal(0.5f, rgb.Min(), 0.001f);
+
+        // A food prefab that already has a mesh filter: every piece keeps its one filter and shares a mesh.
+        host = new GameHost();
+        host.Manager.FoodTemplate.gameObject.AddComponent<MeshFilter>().mesh = new Mesh();
+        host.Run(GameHost.FrameTime * 2);
+        host.Execute("start");
+        host.Run(0.05f);
+        Assert.Single(Foods(host).Select(f => f.GetComponent<MeshFilter>().mesh).Distinct());
     }
 
     [Fact]
@@ -197,13 +205,12 @@ public class GameTests
         host.Run(0.05f);
         Assert.Equal(1.5f, npc.Radius);
 
-        // A bite that doesn't kill: the victim loses a quarter of the biter's new area.
+        // A bite that doesn't kill: the victim loses the quarter of its area that the biter gains.
         host = StartRound();
         npc = Duel(host, 1f, 2f, 2.5f, 1f);
         host.Run(0.05f);
-        float biter = host.Player.Radius * host.Player.Radius;
-        Assert.Equal(2f, biter, 0.001f);
-        Assert.Equal(4 - biter / 4, npc.Radius * npc.Radius, 0.001f);
+        Assert.Equal(2f, host.Player.Radius * host.Player.Radius, 0.001f);
+        Assert.Equal(3f, npc.Radius * npc.Radius, 0.001f);
         Assert.Equal(0, host.Player.Kills);
 
         // A dead player ends the round.
@@ -305,5 +312,10 @@ public class GameTests
         Assert.False(stick.MoveObj.activeInHierarchy);
         Assert.Equal(Vector2.zero, host.Player.TargetDir);
         Assert.Equal(100f, host.Player.Energy);
+
+        // Back in play, the stick shows again.
+        host.Execute("start");
+        host.Run(GameHost.FrameTime);
+        Assert.True(stick.MoveObj.activeInHierarchy);
     }
 }

@@ -90,6 +90,8 @@ namespace UnityEngine
 
         internal Component AddComponent(Type type)
         {
+            // The engine holds one mesh filter a game object: asking for a second gives none.
+            if (type == typeof(MeshFilter) && components.Exists(c => c is MeshFilter)) return null;
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
