@@ -16,14 +16,14 @@ public abstract class AIStateBase
 
     public float GetTargetDistance(Actor target)
     {
-        float a1 = controller.GetActor().Radius;
-        float b1 = target.Radius;
+        float radius = controller.GetActor().Radius;
+        float targetRadius = target.Radius;
 
-        float dist1 = Mathf.Sqrt(GameUtils.DistSqVector2(controller.transform.localPosition, target.transform.localPosition));
+        float dist = Mathf.Sqrt(GameUtils.DistSqVector2(controller.transform.localPosition, target.transform.localPosition));
 
         // Gap between edges, negative when overlapping. Centres 10 apart with radii 3 and 2 give
         // 5.
-        return dist1 - a1 - b1;
+        return dist - radius - targetRadius;
     }
 }
 
@@ -47,15 +47,15 @@ public abstract class NpcStragegyBase
     protected Actor GetNearestLargeActor(float range)
     {        
         Actor act = controller.GetActor();
-        float a1 = act.Radius;
+        float radius = act.Radius;
 
-        Vector2 fp = GameUtils.ConvertToV2(act.transform.localPosition);
+        Vector2 pos = GameUtils.ConvertToV2(act.transform.localPosition);
 
         var actors = ActorManager.Instance.GetActors();
         // Starting at range means only edge gaps strictly below range count; if none qualify, null
         // is returned.
         float min_dist = range;
-        Actor rs = null;
+        Actor nearest = null;
 
 		Actor player = PlayerController.Instance.GetActor();
 
@@ -70,11 +70,11 @@ public abstract class NpcStragegyBase
             var obj_act = node.Value;
 
             // Strict comparison means actors of equal radius are neither large nor small.
-            if (obj_act.Radius > a1)
+            if (obj_act.Radius > radius)
             {
-                    Vector2 q = GameUtils.ConvertToV2(obj_act.transform.localPosition);
-                    var dist = Vector2.Distance(q, fp); 
-                    dist -= obj_act.Radius + a1; //这里是表面距离
+                    Vector2 otherPos = GameUtils.ConvertToV2(obj_act.transform.localPosition);
+                    var dist = Vector2.Distance(otherPos, pos); 
+                    dist -= obj_act.Radius + radius; //这里是表面距离
 
 					if(player == obj_act)
 					{
@@ -86,23 +86,23 @@ public abstract class NpcStragegyBase
                     if (dist < min_dist)
                     {
                         min_dist = dist;
-                        rs = obj_act;
+                        nearest = obj_act;
 					}   
             }
         }
-        return rs;
+        return nearest;
     }
 
     protected Actor GetNearestSmallActor(float range)
     {
         Actor act = controller.GetActor();
-        float a1 = act.Radius;
+        float radius = act.Radius;
 
-        Vector2 fp = GameUtils.ConvertToV2(act.transform.localPosition);
+        Vector2 pos = GameUtils.ConvertToV2(act.transform.localPosition);
 
         var actors = ActorManager.Instance.GetActors();
         float min_dist = range;
-        Actor rs = null;
+        Actor nearest = null;
 
 		Actor player = PlayerController.Instance.GetActor();
 
@@ -115,11 +115,11 @@ public abstract class NpcStragegyBase
 
             var obj_act = node.Value;
 
-            if (obj_act.Radius < a1)
+            if (obj_act.Radius < radius)
             {
-                    Vector2 q = GameUtils.ConvertToV2(obj_act.transform.localPosition);
-                    var dist = Vector2.Distance(q, fp);
-                    dist -= obj_act.Radius + a1; //这里是表面距离
+                    Vector2 otherPos = GameUtils.ConvertToV2(obj_act.transform.localPosition);
+                    var dist = Vector2.Distance(otherPos, pos);
+                    dist -= obj_act.Radius + radius; //这里是表面距离
 
 					if(player == obj_act)
 					{
@@ -130,11 +130,11 @@ public abstract class NpcStragegyBase
                     if (dist < min_dist)
                     {
                         min_dist = dist;
-                        rs = obj_act;
+                        nearest = obj_act;
 					}   
             }
         }
-        return rs;
+        return nearest;
     }
 
     public virtual void OnCollide(Actor act)
