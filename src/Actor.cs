@@ -247,9 +247,6 @@ public class Actor : MonoBehaviour
         {
             return;
         }
-        Vector2 pos = new Vector2(transform.localPosition.x, transform.localPosition.y);
-        Vector2 otherPos = new Vector2(other.transform.localPosition.x, other.transform.localPosition.y);
-        float dist = Vector2.Distance(pos, otherPos);
         if (IsCanEatInDirection(other.transform))
         {
             // The biter gains a quarter of the victim's area, and the victim loses the same amount

@@ -35,10 +35,9 @@ public class FoodView : MonoBehaviour {
         {
             float r1 = i * Mathf.PI * 2.0f / SEGS;
             float r2 = (i + 1) * Mathf.PI * 2.0f / SEGS;
-            float r = RADIUS;
             v[i * 3] = Vector3.zero;
-            v[i * 3 + 1] = new Vector3(Mathf.Sin(r1) * r, Mathf.Cos(r1) * r, 0.0f);
-            v[i * 3 + 2] = new Vector3(Mathf.Sin(r2) * r, Mathf.Cos(r2) * r, 0.0f);
+            v[i * 3 + 1] = new Vector3(Mathf.Sin(r1) * RADIUS, Mathf.Cos(r1) * RADIUS, 0.0f);
+            v[i * 3 + 2] = new Vector3(Mathf.Sin(r2) * RADIUS, Mathf.Cos(r2) * RADIUS, 0.0f);
         }
         for (int j = 0; j < t.Length; j++)
         {

@@ -85,7 +85,7 @@ public class GameUtils {
 
         for (int i = parent.childCount; i < nCount; ++i)
         {
-            GameObject go = GameObject.Instantiate(objTamplate) as GameObject;
+            GameObject go = GameObject.Instantiate(objTamplate);
             go.transform.parent = parent;
             go.transform.localScale = objTamplate.transform.localScale;
         }
