@@ -29,7 +29,7 @@ public class Actor : MonoBehaviour
 
     public float Energy = 100f;
     public float MaxEnergy = 100f;
-    public float ProtectTimer = 3.0f;
+    public float ProtectTimer = GameDefines.ProtectTime;
 
     public void ResetBoost()
     {

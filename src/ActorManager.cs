@@ -173,7 +173,7 @@ public class ActorManager : Singleton<ActorManager> {
     }
 
     void onGameStart() {
-        PlayerObject.ProtectTimer = 3;
+        PlayerObject.ProtectTimer = GameDefines.ProtectTime;
         AddActor(PlayerObject);
 
         GenerateFoods();
@@ -182,7 +182,7 @@ public class ActorManager : Singleton<ActorManager> {
 
     void onGameContinue() {
         PlayerObject.gameObject.SetActive(true);
-        PlayerObject.ProtectTimer = 3;
+        PlayerObject.ProtectTimer = GameDefines.ProtectTime;
         // 5.1 keeps the respawned player at least that far from every map edge.
         Vector2 randomPos = GameMap.Instance.GetRandomPosInsideMap(5.1f);
         PlayerObject.transform.localPosition = new Vector3(randomPos.x, randomPos.y, 

@@ -18,7 +18,7 @@ public class DirectionController : MonoBehaviour
     void Start()
     {
 		joystick = this.GetComponent<JoystickHelper>();
-		moveBlock = joystick.AddBlock(MoveArea, KeyCode.Joystick1Button19);
+		moveBlock = joystick.AddBlock(MoveArea);
 		shootBlock = joystick.AddBlock(ShootPressButton, KeyCode.K);
     }
 

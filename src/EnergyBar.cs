@@ -22,8 +22,8 @@ public class EnergyBar : MonoBehaviour
 		}
 
 		frontBar.localScale = new Vector3(curEnergy / maxEnergy, 1, 1);
-        // The warning reads the raw energy, below 5.
-        NoEnergyLabel.SetActive(actor.Energy < 5.0f);
+        // The warning reads the raw energy, below the cost of one boost.
+        NoEnergyLabel.SetActive(actor.Energy < Actor.CostEnergyRate);
     }
 
     void Update()
