@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The game's jobs, each on a fresh scene that the start's host builds and runs.
+// What the game does, each on a fresh scene that the example's host builds and runs.
 public class GameTests
 {
     static GameHost Launch()
